@@ -1,0 +1,77 @@
+using UnityEngine;
+
+public class PillowProducerScript : MonoBehaviour
+{
+    /*
+     * Used in level end screen
+     * Attach to Pillow Generator
+     * 
+     */
+
+    public GameObject pillowsToDrop;
+    public float instatiationTimer;
+    public float minTimer;
+    public bool test;
+
+
+    public int range = 2;
+
+    public float rotateBase = 270;
+    public float rotateDeviation = 30;
+
+    private float tempTimer;
+    private int numPillowsToSpawn;
+    private Transform getTransforms;
+    private bool isMade;
+    private bool dropPillowBool;
+
+    private float timer;
+
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        getTransforms = GetComponent<Transform>();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (dropPillowBool)
+        {
+            timer += Time.deltaTime;
+            // The >= 0 check and countdown: makePillow drops the count to zero, which then stops
+            // dropping, so exactly amountPillows are made.
+            if (timer >= tempTimer && numPillowsToSpawn >= 0)
+            {
+                makePillow();
+                timer = 0;
+                if(numPillowsToSpawn == 0)
+                {
+                    dropPillowBool = false;
+                }
+            }
+        }
+    }
+    public void dropPillows(int amountPillows)
+    {
+        // Spreads the drop over instatiationTimer seconds; e.g. 2s and 8 pillows gives one every
+        // 0.25s. Zero pillows gives infinity, so none ever spawn.
+        tempTimer = instatiationTimer / amountPillows;
+        dropPillowBool = true;
+        numPillowsToSpawn = amountPillows;
+        Debug.Log("temp is " + tempTimer);
+    }
+    void makePillow()
+    {
+        // Integer overload: offsets are whole numbers from -range up to range-1, max exclusive.
+        float xOffset = Random.Range(-range, range);
+        float zRot = Random.Range(rotateBase - rotateDeviation, rotateBase + rotateDeviation);
+        Debug.Log(zRot);
+        // Uses quaternion components of this transform as Euler angles; only zRot is a real angle.
+        Quaternion rot = Quaternion.Euler(transform.rotation.x, transform.rotation.y, zRot);
+        Instantiate(pillowsToDrop, new Vector2(getTransforms.position.x + xOffset, getTransforms.position.y), rot);
+        Debug.Log("Made A pillow");
+        numPillowsToSpawn--;
+    }
+}
