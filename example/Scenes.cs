@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -154,6 +155,8 @@ public static class Scenes
 
         var phases = Make("PhaseController").AddComponent<PhaseController>();
         phases.currentPhase = Phase.PHASE_PLAY;
+        phases.phaseObjects.Add(new PhaseObjectCollection { phase = Phase.PHASE_PLAY, behaviours = new List<Behaviour> { follower, follow } });
+        phases.phaseObjects.Add(new PhaseObjectCollection { phase = Phase.PHASE_OBSERVE, behaviours = new List<Behaviour> { observe, observerCamera } });
 
         // Along the flight: a friend, the switch, the power-up, the gate the switch opens, a friend, the goal.
         Collectible(1, new Vector2(2, 2));

@@ -108,6 +108,7 @@ public class LevelController : MonoBehaviour
         var characterRB = character.GetComponent<Rigidbody2D>();
         characterInitialVelocity = characterRB.velocity;
         nextToSpawn = pillowPrefab;
+        AudioManager.GetInstance().PlayMusic(backgroundMusic);
 
         // update item status at start
         initFriendCount = FindObjectsOfType<Collectible>().Length;
@@ -167,7 +168,7 @@ public class LevelController : MonoBehaviour
                 characterPosition = character.transform.position,
                 characterVelocity = characterRB.velocity,
                 platformPosition = pillow.transform.position,
-                platformRotation = pillow.transform.rotation.z
+                platformRotation = TransformUtil.GetRotation(pillow.transform)
             });
         }
 

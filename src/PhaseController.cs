@@ -18,6 +18,9 @@ public class PhaseController : MonoBehaviour
     // current phase
     public Phase currentPhase;
 
+    // each phase's behaviours, switched on in that phase and off in the others
+    public List<PhaseObjectCollection> phaseObjects = new List<PhaseObjectCollection>();
+
     /// <summary>
     /// Compared against currentPhase each frame to catch changes written straight to the field,
     /// e.g. from the inspector.
@@ -32,6 +35,18 @@ public class PhaseController : MonoBehaviour
         if (m_instance == null)
         {
             m_instance = this;
+        }
+        onPhaseSwitched += enablePhaseObjects;
+    }
+
+    void enablePhaseObjects(Phase phase)
+    {
+        foreach (var collection in phaseObjects)
+        {
+            foreach (var behaviour in collection.behaviours)
+            {
+                behaviour.enabled = collection.phase == phase;
+            }
         }
     }
 

@@ -27,6 +27,7 @@ public class Platform : MonoBehaviour
     void Awake() {
         current = this;
         arrowIndicator.SetActive(true);
+        StartCoroutine(dieAfter());
     }
 
     /// <summary>
