@@ -432,11 +432,11 @@ public class JobTests
         Do("wait 6");
         Assert.False(source);
         Assert.Throws<KeyNotFoundException>(() => audio.playOnce("nothing"));
+        var music = audio.GetComponent<AudioSource>();
         audio.PlayMusic("Music_Background");
+        Assert.True(music.clip.name == "Music_Background" && music.loop && music.isPlaying);
         audio.PlayMusic("Music_Background");
         Assert.Equal(1, Heard("Music_Background (loop)"));
-        var music = audio.GetComponent<AudioSource>();
-        Assert.True(music.clip.name == "Music_Background" && music.loop && music.isPlaying);
     }
 
     [Fact]
