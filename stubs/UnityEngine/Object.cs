@@ -97,10 +97,7 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName)
-        {
-            foreach (var script in gameObject.components.OfType<MonoBehaviour>().ToList()) Runtime.Send(script, methodName);
-        }
+        public void SendMessage(string methodName) => Runtime.SendToObject(gameObject, methodName);
     }
 
     public class Transform : Component

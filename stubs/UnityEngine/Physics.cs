@@ -89,14 +89,14 @@ namespace UnityEngine
                 body.position += body.velocity * step;
                 if (body.angularVelocity != 0) body.rotation += body.angularVelocity * step;
             }
-            var colliders = components.OfType<BoxCollider2D>()
-                .Where(c => c.enabled && c.gameObject.activeInHierarchy && (c.attachedRigidbody == null || c.attachedRigidbody.TakesPart)).ToList();
+            var colliders = components.OfType<BoxCollider2D>().Where(c => c.enabled && c.gameObject.activeInHierarchy)
+                .Select(c => (collider: c, body: c.attachedRigidbody)).Where(c => c.body == null || c.body.TakesPart).ToList();
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    BoxCollider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    var (a, bodyA) = colliders[i];
+                    var (b, bodyB) = colliders[j];
                     bool trigger = a.isTrigger || b.isTrigger;
                     if (bodyA == bodyB || !(trigger || Rigidbody2D.Dynamic(bodyA) || Rigidbody2D.Dynamic(bodyB))) continue;
                     if (!a.enabled || !b.enabled || !Overlap(a, b, out var normal, out var depth, out var point)) continue;

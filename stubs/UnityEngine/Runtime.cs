@@ -47,7 +47,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.Advance();
-            foreach (var s in Running(false)) { s.started = true; Send(s, "Start"); }
+            foreach (var s in scripts.Where(s => !s.started && Ready(s)).ToList()) { s.started = true; Send(s, "Start"); }
             if (Time.timeScale > 0)
             {
                 Each(IsRunning, "FixedUpdate");
@@ -73,7 +73,6 @@ namespace UnityEngine
 
         static bool IsRunning(MonoBehaviour s) => s.started && Ready(s);
         static bool Ready(MonoBehaviour s) => !s.destroyed && !s.pendingDestroy && !s.gameObject.pendingDestroy && s.enabled && s.gameObject.activeInHierarchy;
-        static List<MonoBehaviour> Running(bool started) => scripts.Where(s => s.started == started && Ready(s)).ToList();
         static void Each(Func<MonoBehaviour, bool> which, string message, params object[] args)
         {
             foreach (var s in scripts.Where(which).ToList()) if (which(s)) Send(s, message, args);
@@ -106,9 +105,9 @@ namespace UnityEngine
             catch (TargetInvocationException e) { Console.WriteLine($"Exception in {script.GetType().Name}.{message}: {e.InnerException}"); }
         }
 
-        internal static void SendToObject(GameObject go, string message, object arg)
+        internal static void SendToObject(GameObject go, string message, params object[] args)
         {
-            foreach (var s in go.components.OfType<MonoBehaviour>().Where(s => s.awoken).ToList()) Send(s, message, arg);
+            foreach (var s in go.components.OfType<MonoBehaviour>().Where(s => s.awoken).ToList()) Send(s, message, args);
         }
 
         internal static void Wake(MonoBehaviour script)
@@ -140,7 +139,6 @@ namespace UnityEngine
                 copy = CloneTree(source, null, map);
                 copy.name = source.name + "(Clone)";
                 foreach (var pair in map.Where(p => p.Key is Component).ToList()) CopyFields(pair.Key, pair.Value, map);
-                copy.transform.parent = null;
                 copy.transform.position = place?.position ?? source.transform.position;
                 copy.transform.rotation = place?.rotation ?? source.transform.rotation;
             }
