@@ -167,6 +167,7 @@ public class Character : MonoBehaviour {
         anim.SetBool("isDead", false);
 
 		firstTouchApplied = false;
+		rb.simulated = false;
 
 		if (UiController.getInstance().tapToStart != null)
 		{

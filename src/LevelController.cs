@@ -267,8 +267,8 @@ public class LevelController : MonoBehaviour
     public void resetLevelDelayed(float delay)
     {
         Rigidbody2D characterRB = character.GetComponent<Rigidbody2D>();
-        // Stops physics at once so the character freezes during the delay; resetLevel is expected
-        // to restore simulation through ResetCharacter.
+        // Stops physics at once so the character freezes during the delay; after resetLevel the
+        // next first tap restores simulation.
         characterRB.simulated = false;
         StartCoroutine(doActionAfter(delay, () =>
         {
@@ -338,6 +338,7 @@ public class LevelController : MonoBehaviour
 
         // SECOND INSTANTIATE A NEW PILLOW
         var platform = Instantiate(pillowPrefab, charState.platformPosition, Quaternion.identity);
+        pillowPool.Add(platform);
         platform.GetComponent<Rigidbody2D>().rotation = charState.platformRotation;
     }
 

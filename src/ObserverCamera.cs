@@ -14,8 +14,8 @@ public class ObserverCamera : MonoBehaviour
     private float cameraSize;
     private float timePassed = 2;
 
-    private Vector2 inistalPositon;
-    private Vector2 currentCamPos;
+    private Vector3 inistalPositon;
+    private Vector3 currentCamPos;
     private Vector2 savedTouchPosiiton;
 
     // Start is called before the first frame update
@@ -65,7 +65,7 @@ public class ObserverCamera : MonoBehaviour
         {
             // Lerping from the start toward the camera's own current position lets a drag during
             // the zoom carry into the result.
-            transform.position = Vector2.Lerp(inistalPositon, currentCamPos, timePassed);
+            transform.position = Vector3.Lerp(inistalPositon, currentCamPos, timePassed);
             camera.orthographicSize = Mathf.Lerp(cameraSize, mainCamera.orthographicSize, timePassed);
 
             timePassed += Time.deltaTime;
@@ -73,7 +73,7 @@ public class ObserverCamera : MonoBehaviour
 
         if (!isZoomIn && timePassed < zoomTime)
         {
-            transform.position = Vector2.Lerp(currentCamPos, inistalPositon, timePassed);
+            transform.position = Vector3.Lerp(currentCamPos, inistalPositon, timePassed);
             camera.orthographicSize = Mathf.Lerp(mainCamera.orthographicSize, cameraSize, timePassed);
 
             timePassed += Time.deltaTime;

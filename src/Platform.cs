@@ -78,9 +78,10 @@ public class Platform : MonoBehaviour
 
     void LateUpdate()
     {
-        // True when this frame's turn changed the angle; without a turn startRot keeps its old
-        // value and the flag falls false.
+        // True when this frame's turn changed the angle; startRot then catches up, so without a
+        // turn the flag falls false.
         isRotating = Math.Abs(startRot - TransformUtil.GetRotation(transform)) > 1e-9;
+        startRot = TransformUtil.GetRotation(transform);
     }
 
     void OnCollisionEnter2D(Collision2D collision)

@@ -107,7 +107,7 @@ public class JobTests
         Assert.Equal(Phase.PHASE_PLAY, told.Last());
         Assert.True(follower.enabled && !observer.enabled);
         Assert.Equal(Vector2.zero, Body.position);
-        Assert.False(Teddy.firstTouchApplied);
+        Assert.False(Teddy.firstTouchApplied || Body.simulated);
     }
 
     [Fact]
@@ -364,6 +364,8 @@ public class JobTests
         Assert.Equal(90, pillow.GetComponent<Rigidbody2D>().rotation, 3);
         LevelController.Instance.stepBack(1);
         Assert.Equal(Vector2.zero, Body.position);
+        Do("wait 1");
+        Assert.Empty(Object.FindObjectsOfType<Platform>());
     }
 
     [Fact]
@@ -372,7 +374,10 @@ public class JobTests
         Level();
         var camera = Camera.main;
         Do("wait 1");
-        Assert.NotEqual(0, One<BezierCurve>().nextGoalIdx);
+        int goal = One<BezierCurve>().nextGoalIdx;
+        Assert.NotEqual(0, goal);
+        Do("wait 1");
+        Assert.Equal(goal, One<BezierCurve>().nextGoalIdx);
         Do("down 400 300", "move 410 300", "move 420 300");
         Assert.True(camera.orthographicSize > 5);
         Do("up", "wait 20");
@@ -389,6 +394,7 @@ public class JobTests
         Assert.True(observer.isZoomIn);
         Do("wait 110");
         Assert.Equal(5, observer.GetComponent<Camera>().orthographicSize, 3);
+        Assert.Equal(-10, observer.transform.position.z);
         float x = observer.transform.position.x;
         Do("down 400 300", "move 420 300", "move 440 300", "up");
         Assert.Equal(x - 2, observer.transform.position.x, 3);

@@ -38,6 +38,11 @@ public class RuleTests
         Assert.Equal(path, trail.GetPosition(0));
         Do("move 700 120", "wait 2");
         Assert.NotEqual(path, trail.GetPosition(0));
+        Do("move 590 120", "wait 2");
+        path = trail.GetPosition(0);
+        Body.position = Body.position + new Vector2(-1, 0);
+        Do("wait 3");
+        Assert.Equal(path, trail.GetPosition(0));
         Do("up");
     }
 
