@@ -166,7 +166,7 @@ public class LevelController : MonoBehaviour
             pushState(new CharacterState()
             {
                 characterPosition = character.transform.position,
-                characterVelocity = characterRB.velocity,
+                characterVelocity = velocity,
                 platformPosition = pillow.transform.position,
                 platformRotation = TransformUtil.GetRotation(pillow.transform)
             });

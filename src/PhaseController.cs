@@ -55,10 +55,10 @@ public class PhaseController : MonoBehaviour
         //Initial call to get all the init/undefined object handled
         switchPhase(this.currentPhase);
         // beforePhase starts at the enum default, so switchPhase above returns early when
-        // currentPhase is also the default; this direct call makes sure listeners always get the
-        // starting phase.
+        // currentPhase is also the default; this direct call then makes sure listeners get the
+        // starting phase, once.
         this.beforePhase = this.currentPhase;
-        if (onPhaseSwitched != null)
+        if (onPhaseSwitched != null && this.currentPhase == default(Phase))
         {
             onPhaseSwitched(beforePhase);
         }
@@ -68,8 +68,8 @@ public class PhaseController : MonoBehaviour
     {
         if (this.currentPhase != this.beforePhase)
         {
-            // beforePhase still holds the old value until LateUpdate, so this call passes the
-            // no-change check and notifies listeners.
+            // A value written straight to currentPhase leaves beforePhase at the old one, so this
+            // call passes the no-change check and notifies listeners.
             switchPhase(currentPhase);
         }
     }
@@ -90,6 +90,7 @@ public class PhaseController : MonoBehaviour
         }
 
         currentPhase = phase;
+        this.beforePhase = phase;
 
         if (onPhaseSwitched != null)
         {

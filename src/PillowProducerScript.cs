@@ -68,8 +68,8 @@ public class PillowProducerScript : MonoBehaviour
         float xOffset = Random.Range(-range, range);
         float zRot = Random.Range(rotateBase - rotateDeviation, rotateBase + rotateDeviation);
         Debug.Log(zRot);
-        // Uses quaternion components of this transform as Euler angles; only zRot is a real angle.
-        Quaternion rot = Quaternion.Euler(transform.rotation.x, transform.rotation.y, zRot);
+        // Keeps this transform's x and y angles; z is the random zRot.
+        Quaternion rot = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, zRot);
         Instantiate(pillowsToDrop, new Vector2(getTransforms.position.x + xOffset, getTransforms.position.y), rot);
         Debug.Log("Made A pillow");
         numPillowsToSpawn--;

@@ -75,7 +75,7 @@ public class SceneSwticher : MonoSingleton<SceneSwticher>
         {
             // Alpha is exactly 1 only after a fade-out completed, so scenes loaded without fading
             // skip the fade-in.
-            StartCoroutine(DoFadeRoutine(0f, fadeTime));
+            fadeRoutine = StartCoroutine(DoFadeRoutine(0f, fadeTime));
         }
     }
 
@@ -84,8 +84,7 @@ public class SceneSwticher : MonoSingleton<SceneSwticher>
         //If we have to fade, do on leaving the scene
         if (isDoingFade)
         {
-            // fadeRoutine is never assigned a started coroutine here, so this stop has nothing to
-            // stop.
+            // A fade-in still running from the last load is stopped before fading out.
             if (fadeRoutine != null)
             {
                 StopCoroutine(fadeRoutine);
