@@ -63,10 +63,11 @@ public class CameraFollower : MonoBehaviour {
 		// Advances once the goal falls within detectRatio times the screen, never past the last
 		// goal; goes back once the previous goal is out of it. The index check comes after the
 		// indexing, so nextGoalIdx must already be in range.
-		if (isPointIn(getBounds(detectRatio), curve.goals[curve.nextGoalIdx]) && curve.nextGoalIdx < curve.goals.Count - 1) {
+		Bounds detectBounds = getBounds(detectRatio);
+		if (isPointIn(detectBounds, curve.goals[curve.nextGoalIdx]) && curve.nextGoalIdx < curve.goals.Count - 1) {
 			Debug.Log("++");
 			curve.nextGoalIdx ++;
-		} else if (curve.nextGoalIdx != 0 && !isPointIn(getBounds(detectRatio), curve.goals[curve.nextGoalIdx - 1])) {
+		} else if (curve.nextGoalIdx != 0 && !isPointIn(detectBounds, curve.goals[curve.nextGoalIdx - 1])) {
 			curve.nextGoalIdx--;
 		}
 		var touchState = GameController.queryTouchStatus();

@@ -80,8 +80,9 @@ public class Platform : MonoBehaviour
     {
         // True when this frame's turn changed the angle; startRot then catches up, so without a
         // turn the flag falls false.
-        isRotating = Math.Abs(startRot - TransformUtil.GetRotation(transform)) > 1e-9;
-        startRot = TransformUtil.GetRotation(transform);
+        float rotation = TransformUtil.GetRotation(transform);
+        isRotating = Math.Abs(startRot - rotation) > 1e-9;
+        startRot = rotation;
     }
 
     void OnCollisionEnter2D(Collision2D collision)
