@@ -58,9 +58,8 @@ public class Character : MonoBehaviour {
 			rb.velocity = rb.velocity.normalized * maxSpeed;
 		}
 		Debug.DrawRay(rb.position, rb.velocity, Color.red);
-		// 57.29578 converts radians to degrees, so the sprite always faces its direction of
-		// travel.
-		rb.rotation = 57.29578f * Mathf.Atan2(rb.velocity.y, rb.velocity.x);
+		// Radians to degrees, so the sprite always faces its direction of travel.
+		rb.rotation = Mathf.Rad2Deg * Mathf.Atan2(rb.velocity.y, rb.velocity.x);
 	}
 
 
@@ -86,7 +85,7 @@ public class Character : MonoBehaviour {
         // advances only the ghost and other bodies. Both are restored before the ghost is
         // destroyed.
         Physics2D.autoSimulation = false;
-        var originalPhysically = GameController.currentLevel.character.rb.simulated;
+        var originalSimulated = GameController.currentLevel.character.rb.simulated;
         GameController.currentLevel.character.rb.simulated = false;
         rb.simulated = true;
         var originalPosition = rb.position;
@@ -101,7 +100,7 @@ public class Character : MonoBehaviour {
             Physics2D.Simulate(Time.fixedDeltaTime);
             GameController.currentLevel.character.trail.SetPosition(i, rb.position);
         }
-        GameController.currentLevel.character.rb.simulated = originalPhysically;
+        GameController.currentLevel.character.rb.simulated = originalSimulated;
         Physics2D.autoSimulation = true;
         Destroy(gameObject);
         // Clearing this lets Indicator spawn the next ghost.
