@@ -82,7 +82,7 @@ public class GameController : MonoBehaviour
             // if use mouse, construct a fake touch
             Touch fakeTouch = new Touch(){
                 fingerId = 10,
-                position = (Vector2)Input.mousePosition,
+                position = Input.mousePosition,
                 deltaTime = Time.deltaTime
             };
             if(Input.GetMouseButton(0))
@@ -113,7 +113,7 @@ public class GameController : MonoBehaviour
                     
                     // Delta is the mouse movement since last frame, in screen pixels, like a real
                     // touch.
-                    fakeTouch.deltaPosition = (Vector2)(Input.mousePosition - lastMousePosition);
+                    fakeTouch.deltaPosition = Input.mousePosition - lastMousePosition;
                     lastMousePosition = Input.mousePosition;
                 }
 

@@ -69,14 +69,12 @@ public class NewCameraScript : MonoBehaviour
     float getSlope(Vector2 point1, Vector2 point2)
     {
         // Vertical segments (equal x) divide by zero and give infinity or NaN.
-        float m = (point2.y - point1.y) / (point2.x - point1.x);
-        return m;
+        return (point2.y - point1.y) / (point2.x - point1.x);
     }
 
     float getYIntercept(Vector2 point1, Vector2 point2, float slope)
     {
-        float b = point1.y - (point1.x * slope);
-        return b;
+        return point1.y - (point1.x * slope);
     }
     /*
      *      Mid-point is the easiest midpoint
