@@ -58,9 +58,9 @@ public class AudioManager : MonoSingleton<AudioManager>
     /// </summary>
     public void playOnce(string name, float pitch = 1f)
     {
-        var audioClip=  GameObject.Instantiate(audioPrefab);
-        audioClip.transform.parent = transform;
-        var playAudio = audioClip.GetComponent<PlayAudio>();
+        var audioObject = GameObject.Instantiate(audioPrefab);
+        audioObject.transform.parent = transform;
+        var playAudio = audioObject.GetComponent<PlayAudio>();
         playAudio.SetPitch(pitch);
         playAudio.PlaySoundOnce(audioClips[name]);
 

@@ -58,7 +58,7 @@ public class Indicator : MonoBehaviour
             {
                 spriteRenderer.enabled = false;
             }
-            StartCoroutine(destoryIndicator(ghost.gameObject));
+            StartCoroutine(destroyIndicator(ghost.gameObject));
             yield return new WaitUntil(() => !hasIndicator);
         }
     }
@@ -67,7 +67,7 @@ public class Indicator : MonoBehaviour
     /// Safety limit: if the ghost has not removed itself within GeneratingInterval, it is destroyed
     /// and the flag cleared.
     /// </summary>
-    IEnumerator destoryIndicator(GameObject obj)
+    IEnumerator destroyIndicator(GameObject obj)
     {
         yield return new WaitForSeconds(GeneratingInterval);
         hasIndicator = false;

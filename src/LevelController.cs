@@ -56,7 +56,7 @@ public class LevelController : MonoBehaviour
     private SpriteRenderer pillowSprite;
 
     // initial
-    private Vector2 characterInitalPosition;
+    private Vector2 characterInitialPosition;
     private Vector2 characterInitialVelocity;
 
     // Level life cycle status (state machine)
@@ -104,7 +104,7 @@ public class LevelController : MonoBehaviour
     {
         // Captured in Start, not Awake, so other scripts' Awake may have placed the character
         // first; updateNextSpawn can later replace this checkpoint.
-        characterInitalPosition = character.transform.position;
+        characterInitialPosition = character.transform.position;
         var characterRB = character.GetComponent<Rigidbody2D>();
         characterInitialVelocity = characterRB.velocity;
         nextToSpawn = pillowPrefab;
@@ -174,7 +174,7 @@ public class LevelController : MonoBehaviour
 
         // Recomputed every frame from the live touch so Moved and Ended test the finger's current
         // spot, not where the pillow was spawned.
-        var pillowScreenPosition = Camera.main.ScreenToWorldPoint(t.position);
+        var touchWorldPosition = Camera.main.ScreenToWorldPoint(t.position);
 
         // Set width and height
         float worldScreenHeight = Camera.main.orthographicSize * 2f;
@@ -183,10 +183,10 @@ public class LevelController : MonoBehaviour
         {
             Vector3 bottomLeft = Camera.main.transform.position - new Vector3 (worldScreenWidth * 0.5f, worldScreenHeight * 0.5f, 0);
             Debug.DrawLine(Camera.main.transform.position, bottomLeft, Color.blue);
-            Debug.DrawLine(Camera.main.transform.position - new Vector3 (worldScreenWidth * 0.5f, worldScreenHeight * .5f, 0), pillowScreenPosition, Color.green);
+            Debug.DrawLine(Camera.main.transform.position - new Vector3 (worldScreenWidth * 0.5f, worldScreenHeight * .5f, 0), touchWorldPosition, Color.green);
 
             // change sprite color base on whether it's in trashbin or not
-            if (UiController.getInstance().isTrashBinInRange(pillowScreenPosition))
+            if (UiController.getInstance().isTrashBinInRange(touchWorldPosition))
             {
                 // pillowSprite is null between touches, after an Ended clears it, so a move
                 // without a fresh Began does not recolor.
@@ -208,7 +208,7 @@ public class LevelController : MonoBehaviour
         if (t.phase == TouchPhase.Ended)
         {
             // drop in nothing
-            if (UiController.getInstance().isTrashBinInRange(pillowScreenPosition))
+            if (UiController.getInstance().isTrashBinInRange(touchWorldPosition))
             {
                 // The destroyed pillow stays in pillowPool as a destroyed reference; pillowUsed is
                 // not decremented, so trashed pillows still count as used.
@@ -258,7 +258,7 @@ public class LevelController : MonoBehaviour
         // Order: state stack is cleared before the pillows go, so no snapshot refers to a removed
         // pillow; pillowUsed and collected are kept across resets.
         this.status = LevelStatus.LEVEL_BEGINNING;
-        character.ResetCharacter(characterInitalPosition);
+        character.ResetCharacter(characterInitialPosition);
         characterStates.Clear();
         DeleteAllPillows();
     }
@@ -361,7 +361,7 @@ public class LevelController : MonoBehaviour
 
     public void updateNextSpawn(Transform newSpawnPosition)
     {
-        characterInitalPosition = newSpawnPosition.position;
+        characterInitialPosition = newSpawnPosition.position;
     }
 
     IEnumerator doActionAfter(float sec, Action action)

@@ -17,8 +17,8 @@ public class LevelEndScreenController : MonoBehaviour
     public GameObject pillowProducer;
     public Button nextLevelButton;
 
-    private int pillowCountTemp;
-    private int friendCountTemp;
+    private int shownPillowCount;
+    private int shownFriendCount;
     private LevelAchievement fromLevel;
 
     public float pauseTime = 4.0f;
@@ -66,16 +66,16 @@ public class LevelEndScreenController : MonoBehaviour
 
         // Counts up by one per frame; e.g. 12 pillows shown over 12 frames, so speed depends on
         // frame rate.
-        if(pillowCountTemp < pillowNum)
+        if(shownPillowCount < pillowNum)
         {
-            pillowCountTemp++;
-            pillows.text = string.Empty + pillowCountTemp;
+            shownPillowCount++;
+            pillows.text = string.Empty + shownPillowCount;
         }
 
-        if(friendCountTemp < friendNum)
+        if(shownFriendCount < friendNum)
         {
-            friendCountTemp++;
-            friends.text = string.Empty + friendCountTemp;
+            shownFriendCount++;
+            friends.text = string.Empty + shownFriendCount;
         }
     }
 

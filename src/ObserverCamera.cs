@@ -14,16 +14,16 @@ public class ObserverCamera : MonoBehaviour
     private float cameraSize;
     private float timePassed = 2;
 
-    private Vector3 inistalPositon;
+    private Vector3 initialPosition;
     private Vector3 currentCamPos;
-    private Vector2 savedTouchPosiiton;
+    private Vector2 savedTouchPosition;
 
     // Start is called before the first frame update
     void Start()
     {
         camera = GetComponent<Camera>();
-        inistalPositon = camera.transform.position;
-        savedTouchPosiiton = inistalPositon;
+        initialPosition = camera.transform.position;
+        savedTouchPosition = initialPosition;
 
         cameraSize = camera.orthographicSize;
 
@@ -65,7 +65,7 @@ public class ObserverCamera : MonoBehaviour
         {
             // Lerping from the start toward the camera's own current position lets a drag during
             // the zoom carry into the result.
-            transform.position = Vector3.Lerp(inistalPositon, currentCamPos, timePassed);
+            transform.position = Vector3.Lerp(initialPosition, currentCamPos, timePassed);
             camera.orthographicSize = Mathf.Lerp(cameraSize, mainCamera.orthographicSize, timePassed);
 
             timePassed += Time.deltaTime;
@@ -73,7 +73,7 @@ public class ObserverCamera : MonoBehaviour
 
         if (!isZoomIn && timePassed < zoomTime)
         {
-            transform.position = Vector3.Lerp(currentCamPos, inistalPositon, timePassed);
+            transform.position = Vector3.Lerp(currentCamPos, initialPosition, timePassed);
             camera.orthographicSize = Mathf.Lerp(mainCamera.orthographicSize, cameraSize, timePassed);
 
             timePassed += Time.deltaTime;

@@ -19,9 +19,9 @@ public class PillowProducerScript : MonoBehaviour
     public float rotateBase = 270;
     public float rotateDeviation = 30;
 
-    private float tempTimer;
+    private float dropInterval;
     private int numPillowsToSpawn;
-    private Transform getTransforms;
+    private Transform producerTransform;
     private bool isMade;
     private bool dropPillowBool;
 
@@ -31,7 +31,7 @@ public class PillowProducerScript : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        getTransforms = GetComponent<Transform>();
+        producerTransform = GetComponent<Transform>();
     }
 
     // Update is called once per frame
@@ -42,7 +42,7 @@ public class PillowProducerScript : MonoBehaviour
             timer += Time.deltaTime;
             // The >= 0 check and countdown: makePillow drops the count to zero, which then stops
             // dropping, so exactly amountPillows are made.
-            if (timer >= tempTimer && numPillowsToSpawn >= 0)
+            if (timer >= dropInterval && numPillowsToSpawn >= 0)
             {
                 makePillow();
                 timer = 0;
@@ -57,10 +57,10 @@ public class PillowProducerScript : MonoBehaviour
     {
         // Spreads the drop over instatiationTimer seconds; e.g. 2s and 8 pillows gives one every
         // 0.25s. Zero pillows gives infinity, so none ever spawn.
-        tempTimer = instatiationTimer / amountPillows;
+        dropInterval = instatiationTimer / amountPillows;
         dropPillowBool = true;
         numPillowsToSpawn = amountPillows;
-        Debug.Log("temp is " + tempTimer);
+        Debug.Log("temp is " + dropInterval);
     }
     void makePillow()
     {
@@ -70,7 +70,7 @@ public class PillowProducerScript : MonoBehaviour
         Debug.Log(zRot);
         // Keeps this transform's x and y angles; z is the random zRot.
         Quaternion rot = Quaternion.Euler(transform.eulerAngles.x, transform.eulerAngles.y, zRot);
-        Instantiate(pillowsToDrop, new Vector2(getTransforms.position.x + xOffset, getTransforms.position.y), rot);
+        Instantiate(pillowsToDrop, new Vector2(producerTransform.position.x + xOffset, producerTransform.position.y), rot);
         Debug.Log("Made A pillow");
         numPillowsToSpawn--;
     }

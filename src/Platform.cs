@@ -57,16 +57,16 @@ public class Platform : MonoBehaviour
         {
             case TouchPhase.Moved:
             
-                Vector2 rtPoint = Camera.main.ScreenToWorldPoint(touch.Value.position);
-                Vector2 xVector = rtPoint - (Vector2)transform.position;
-                Debug.DrawLine(rtPoint, transform.position, Color.cyan);
+                Vector2 touchPoint = Camera.main.ScreenToWorldPoint(touch.Value.position);
+                Vector2 toTouch = touchPoint - (Vector2)transform.position;
+                Debug.DrawLine(touchPoint, transform.position, Color.cyan);
                 // Rotation happens only when the finger is more than deadZone world units away, so
                 // small jitter near the platform does not spin it.
-                if(xVector.sqrMagnitude > deadZone*deadZone) {
+                if(toTouch.sqrMagnitude > deadZone*deadZone) {
                     // Rotation before the turn is stored so LateUpdate can tell whether this frame
                     // turned the platform.
                     startRot = TransformUtil.GetRotation(transform);
-                    TransformUtil.TurnToward2D(transform, rtPoint, rotationAngleSpeed * Time.deltaTime);
+                    TransformUtil.TurnToward2D(transform, touchPoint, rotationAngleSpeed * Time.deltaTime);
                 }
                 break;
             case TouchPhase.Ended:

@@ -16,10 +16,10 @@ public class PowerUp : MonoBehaviour
         }
 
         if(other.GetComponentInParent<Character>()) {
-            Character dummy = other.GetComponentInParent<Character>();
+            Character character = other.GetComponentInParent<Character>();
 
             // A ghost character passes through without taking the pickup.
-            if(dummy.isGhost) {
+            if(character.isGhost) {
                 return;
             }
 

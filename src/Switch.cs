@@ -40,8 +40,8 @@ public class Switch : MonoBehaviour
             Instantiate(pulse,transform.position,Quaternion.identity);
 
             // Pressing disables every linked boundary, opening the barriers.
-            foreach(Boundary some in boundries) {
-                some.enabled = false;
+            foreach(Boundary boundary in boundries) {
+                boundary.enabled = false;
             }
 
             blockedTrigger = true;
