@@ -7,13 +7,13 @@ using Xunit;
 using static Play;
 using Object = UnityEngine.Object;
 
-// One test a job of ../shared/jobs.md, through the example's scenes.
+// One test for each job the game offers, through the example's scenes.
 public class JobTests
 {
     static void Near(Vector2 expected, Vector2 actual, float within = 1e-3f) => Assert.True((expected - actual).magnitude < within, $"{actual} is not {expected}");
 
     [Fact]
-    public void Job01_StartKeepsAudioAndSwitcherAndPlaysMenuMusic()
+    public void StartKeepsAudioAndSwitcherAndPlaysMenuMusic()
     {
         Menu();
         var audio = AudioManager.GetInstance();
@@ -33,7 +33,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_SwitchSceneFadesOutLoadsAndFadesIn()
+    public void SwitchSceneFadesOutLoadsAndFadesIn()
     {
         Menu();
         var switcher = SceneSwticher.GetInstance();
@@ -56,7 +56,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_MouseBecomesOneTouchAndButtonsTakeNoInput()
+    public void MouseBecomesOneTouchAndButtonsTakeNoInput()
     {
         Level();
         Do("wait 50", "down 100 100");
@@ -87,7 +87,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_PhasesSwitchBehavioursAndNotify()
+    public void PhasesSwitchBehavioursAndNotify()
     {
         Level();
         var phases = PhaseController.m_instance;
@@ -111,7 +111,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_ReleasingTheFirstTapLaunches()
+    public void ReleasingTheFirstTapLaunches()
     {
         Level();
         Assert.False(Body.simulated);
@@ -126,7 +126,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_PressDropsAPillowAndFreezesTheTeddy()
+    public void PressDropsAPillowAndFreezesTheTeddy()
     {
         Level();
         Launch();
@@ -144,7 +144,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_DragTurnsThePillowAndItExpiresAfterRelease()
+    public void DragTurnsThePillowAndItExpiresAfterRelease()
     {
         Level();
         Launch();
@@ -160,7 +160,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_PillowDroppedOnTheTrashBinIsRemoved()
+    public void PillowDroppedOnTheTrashBinIsRemoved()
     {
         Level();
         Launch();
@@ -178,7 +178,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_TeddyBouncesOffPillowsAndPillowWalls()
+    public void TeddyBouncesOffPillowsAndPillowWalls()
     {
         Level();
         Launch();
@@ -196,7 +196,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_GhostWritesThePathIntoTheTrail()
+    public void GhostWritesThePathIntoTheTrail()
     {
         Level();
         Do("wait 3");
@@ -207,7 +207,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_DeathWallKillsAndResetsTheLevel()
+    public void DeathWallKillsAndResetsTheLevel()
     {
         Level();
         One<Boundary>("DeathWall").transform.position = new Vector3(2.5f, 0);
@@ -227,7 +227,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_CloudWallStopsTheTeddyThenObserves()
+    public void CloudWallStopsTheTeddyThenObserves()
     {
         Level();
         One<Boundary>("CloudWall").transform.position = new Vector3(0, 2.5f);
@@ -240,7 +240,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_SwitchOpensItsBoundariesOnce()
+    public void SwitchOpensItsBoundariesOnce()
     {
         Level();
         Launch();
@@ -257,7 +257,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_TeddySavesAFriend()
+    public void TeddySavesAFriend()
     {
         Level();
         Do("wait 10");
@@ -270,7 +270,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_PowerUpMovesTheRespawnPoint()
+    public void PowerUpMovesTheRespawnPoint()
     {
         Level();
         Launch();
@@ -282,7 +282,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_ReachingTheGoalStoresTheAchievementAndEnds()
+    public void ReachingTheGoalStoresTheAchievementAndEnds()
     {
         Level();
         Launch();
@@ -298,7 +298,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_EndScreenCountsDropsPillowsAndGoesOn()
+    public void EndScreenCountsDropsPillowsAndGoesOn()
     {
         Level();
         Launch();
@@ -326,7 +326,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_PauseIgnoresTouchesAndQuitOpensTheMenu()
+    public void PauseIgnoresTouchesAndQuitOpensTheMenu()
     {
         Level();
         Launch();
@@ -347,7 +347,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_StepBackRewindsToAnUndoState()
+    public void StepBackRewindsToAnUndoState()
     {
         Level();
         Launch();
@@ -369,7 +369,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_CameraFollowerZoomsOutAndTheRigFollows()
+    public void CameraFollowerZoomsOutAndTheRigFollows()
     {
         Level();
         var camera = Camera.main;
@@ -385,7 +385,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_ObserverZoomsOnDoubleTapAndMainCameraBounces()
+    public void ObserverZoomsOnDoubleTapAndMainCameraBounces()
     {
         Level();
         var observer = One<ObserverCamera>();
@@ -409,7 +409,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_SpeedIsCappedAndBodiesGetTheirInitialVelocity()
+    public void SpeedIsCappedAndBodiesGetTheirInitialVelocity()
     {
         Level();
         Launch();
@@ -427,7 +427,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job22_SoundsPlayOnceAndMusicLoops()
+    public void SoundsPlayOnceAndMusicLoops()
     {
         Menu();
         var audio = AudioManager.GetInstance();
@@ -446,7 +446,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job23_TutorialShowsTheNextSlide()
+    public void TutorialShowsTheNextSlide()
     {
         Level();
         Do("press tutorial");
@@ -455,7 +455,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job24_FadeSceneBlendsEachRenderedFrame()
+    public void FadeSceneBlendsEachRenderedFrame()
     {
         Level();
         var fade = One<FadeScene>();
@@ -467,7 +467,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job25_BoundaryFadesAndTurnsItsCollidersOff()
+    public void BoundaryFadesAndTurnsItsCollidersOff()
     {
         Level();
         var wall = One<Boundary>("DeathWall");
