@@ -183,7 +183,7 @@ public class LevelController : MonoBehaviour
         {
             Vector3 bottomLeft = Camera.main.transform.position - new Vector3 (worldScreenWidth * 0.5f, worldScreenHeight * 0.5f, 0);
             Debug.DrawLine(Camera.main.transform.position, bottomLeft, Color.blue);
-            Debug.DrawLine(Camera.main.transform.position - new Vector3 (worldScreenWidth * 0.5f, worldScreenHeight * .5f, 0), touchWorldPosition, Color.green);
+            Debug.DrawLine(bottomLeft, touchWorldPosition, Color.green);
 
             // change sprite color base on whether it's in trashbin or not
             if (UiController.getInstance().isTrashBinInRange(touchWorldPosition))
