@@ -58,7 +58,7 @@ public class Indicator : MonoBehaviour
             {
                 spriteRenderer.enabled = false;
             }
-            StartCoroutine(destroyIndicator(ghost.gameObject));
+            StartCoroutine(destroyIndicator(ghost));
             yield return new WaitUntil(() => !hasIndicator);
         }
     }
